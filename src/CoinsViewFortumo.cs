@@ -1,0 +1,70 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CoinsViewFortumo : MonoBehaviour {
+
+    public GameObject coinsMethodPage;
+    public GameObject ccoinsPage;
+    public Text payByPaypalText;
+    public Text payByFortumoText;
+    /// <summary>
+    /// When the payment-type setting is on, the method chooser opens first; otherwise the coin list
+    /// shows at once.
+    /// </summary>
+    void Start ()
+    {
+        payByPaypalText.text = LocalizeString.LocalizeStringKey("pay_by");
+        payByFortumoText.text = LocalizeString.LocalizeStringKey("pay_by_fortumo");
+        if (Singleton<StoreManager>.Instance.fortumoPayType == Config.FortumoPaymentUiType.ShowPaymentType)
+        {
+            SwitchView(true);
+        }
+        else
+        {
+            SwitchView(false);
+        }
+    }
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	/// <summary>
+	/// Going back to the chooser hides the back button, which is shown only on the list page.
+	/// </summary>
+	public void ClickBack()
+	{
+		SwitchView(true);
+        ShowBackButton(false);
+	}
+
+	public void ClickFortumo()
+	{
+		Singleton<AndroidIAP>.Instance.FortumoPurchase("YOUR_FORTUMO_ANDROID_COINS_SERVICE_ID", "YOUR_FORTUMO_IOS_COINS_SERVICE_ID", "coins");
+	}
+
+	public void ClickPaypal()
+	{
+        SwitchView(false);
+        ShowBackButton(true);
+	}
+
+	void ShowBackButton(bool isShow)
+	{
+		transform.FindChild("BackButton").gameObject.SetActive(isShow);
+	}
+
+    void SwitchView(bool showMethodPage)
+    {
+        if (showMethodPage)
+        {
+            coinsMethodPage.SetActive(true);
+            ccoinsPage.SetActive(false);
+        }
+        else
+        {
+            coinsMethodPage.SetActive(false);
+            ccoinsPage.SetActive(true);
+        }
+    }
+}
