@@ -1,0 +1,5 @@
+public enum ButtonIndex
+{
+    Left,
+    Right
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class EventSystem : Singleton<EventSystem>
+{
+    public Action loginSceneLoadCompleteHandler;
+}

@@ -1,0 +1,8 @@
+public class FAQData
+{
+    public int id;
+
+    public string title;
+
+    public string context;
+}

@@ -1,0 +1,4 @@
+public class GameBeginInfo
+{
+    public Model.ActionInfo acInfo;
+}

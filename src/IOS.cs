@@ -1,0 +1,7 @@
+public class IOS
+{
+}
+
+public class FeatureImage
+{
+}

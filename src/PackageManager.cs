@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PackageManager : Singleton<PackageManager>
+{
+    public void ShowPackageView()
+    {
+        new GameObject("PackageView");
+    }
+}

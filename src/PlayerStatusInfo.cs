@@ -1,0 +1,6 @@
+public class PlayerStatusInfo
+{
+    public uint userId;
+    public byte seatNo;
+    public uint BankRoll;
+}

@@ -1,0 +1,9 @@
+public enum PopupType
+{
+    AndroidPermissionRationale,
+    IAPSuccessBox,
+    IOSSelectVersionLogin,
+    ScreenshooterBox,
+    SwitchAppTip,
+    TokenErrorBox
+}

@@ -1,0 +1,4 @@
+public class ProtocolDefault : Singleton<ProtocolDefault>
+{
+    public string http = "http";
+}

@@ -1,0 +1,10 @@
+public class PushManager : Singleton<PushManager>
+{
+    public string FcmToken;
+
+    public void UpdateMobilePushToken(string token)
+    {
+        FcmToken = token;
+        Log.PrintLog("UpdateMobilePushToken: " + token, LogChannel.Gcm);
+    }
+}

@@ -1,0 +1,10 @@
+namespace com.ralroria.socialpoker
+{
+    public class SocketReconnect : Reconnect
+    {
+        protected override bool IsReconnected()
+        {
+            return MonoBehaviorSingleton<LoginManager>.Instance.isLoginSuccess;
+        }
+    }
+}

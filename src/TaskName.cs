@@ -1,0 +1,7 @@
+public enum TaskName
+{
+    Null,
+    Callback,
+    CancelPush,
+    Socket_Disconnect
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class UUIDItem
+{
+    public string bundleId;
+    public string uuid;
+}
