@@ -6,15 +6,14 @@ using UnityEngine.UI;
 /// </summary>
 public class BannerManager
 {
-    private GameObject banner;
+    private Text banner;
 
     public void ShowNormalBannerText(string text)
     {
-        if (banner)
+        if (!banner)
         {
-            Object.Destroy(banner);
+            banner = new GameObject("NormalBanner", typeof(Text)).GetComponent<Text>();
         }
-        banner = new GameObject("NormalBanner", typeof(Text));
-        banner.GetComponent<Text>().text = text;
+        banner.text = text;
     }
 }

@@ -6,15 +6,14 @@ using UnityEngine.UI;
 /// </summary>
 public class NormalTipMessage
 {
-    private static GameObject tip;
+    private static Text tip;
 
     public static void ShowNormalTipMessage(string message, bool isError)
     {
-        if (tip)
+        if (!tip)
         {
-            Object.Destroy(tip);
+            tip = new GameObject("NormalTipMessage", typeof(Text)).GetComponent<Text>();
         }
-        tip = new GameObject("NormalTipMessage", typeof(Text));
-        tip.GetComponent<Text>().text = message;
+        tip.text = message;
     }
 }

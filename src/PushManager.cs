@@ -5,6 +5,5 @@ public class PushManager : Singleton<PushManager>
     public void UpdateMobilePushToken(string token)
     {
         FcmToken = token;
-        Log.PrintLog("UpdateMobilePushToken: " + token, LogChannel.Gcm);
     }
 }

@@ -199,7 +199,7 @@ public class GameServer
                 }
             }
         }
-        catch (IOException)
+        catch (Exception)
         {
         }
         lock (clients)

@@ -53,7 +53,7 @@ namespace UnityEngine
                     Component c = go.AddComponent(t);
                     foreach (JsonProperty f in p.Value.EnumerateObject())
                     {
-                        FieldInfo field = Object.Fields(t, true).First(fi => fi.Name == f.Name);
+                        FieldInfo field = Object.Fields(t).First(fi => fi.Name == f.Name);
                         JsonElement v = f.Value;
                         GameObject r = root;
                         binds.Add(() => field.SetValue(c, Value(v, field.FieldType, r)));
@@ -114,6 +114,16 @@ namespace UnityEngine
                 return o;
             }
             if (type.IsEnum && v.ValueKind == JsonValueKind.String) return Enum.Parse(type, v.GetString());
+            if (v.ValueKind == JsonValueKind.Object)
+            {
+                object o = Activator.CreateInstance(type);
+                foreach (JsonProperty f in v.EnumerateObject())
+                {
+                    FieldInfo field = type.GetField(f.Name);
+                    field.SetValue(o, Value(f.Value, field.FieldType, root));
+                }
+                return o;
+            }
             return JsonSerializer.Deserialize(v.GetRawText(), type);
         }
     }

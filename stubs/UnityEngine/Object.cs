@@ -31,14 +31,16 @@ namespace UnityEngine
                 return copy.components[c.gameObject.components.IndexOf(c)];
             }
             GameObject source = (GameObject)original;
-            var map = new Dictionary<object, object>();
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = Clone(source, map);
             root.name = source.name + "(Clone)";
-            foreach (var pair in map)
+            foreach (var pair in map.Where(p => p.Key is Behaviour).ToList())
             {
-                if (pair.Key is Component from && !(from is Transform))
+                var (from, to) = ((Behaviour)pair.Key, (Behaviour)pair.Value);
+                to.enabledSelf = from.enabledSelf;
+                foreach (FieldInfo f in Fields(from.GetType()).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)))
                 {
-                    CopyFields(from, (Component)pair.Value, map);
+                    f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }
             GameObject.Enter(root);
@@ -65,28 +67,14 @@ namespace UnityEngine
             return go;
         }
 
-        static void CopyFields(Component from, Component to, Dictionary<object, object> map)
+        /// <summary>The serialized fields: public or [SerializeField], base classes included.</summary>
+        internal static IEnumerable<FieldInfo> Fields(Type t)
         {
-            if (from is Behaviour b)
-            {
-                ((Behaviour)to).enabledSelf = b.enabledSelf;
-            }
-            foreach (FieldInfo f in Fields(from.GetType(), true))
-            {
-                if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(to, Remap(f.GetValue(from), map));
-            }
-        }
-
-        internal static IEnumerable<FieldInfo> Fields(Type t, bool serializedOnly)
-        {
-            for (; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            for (; t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!serializedOnly || f.IsPublic || f.IsDefined(typeof(SerializeField)))
-                    {
-                        yield return f;
-                    }
+                    if (f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
                 }
             }
         }
@@ -95,7 +83,13 @@ namespace UnityEngine
         {
             if (v == null) return null;
             if (map.TryGetValue(v, out object mapped)) return mapped;
-            if (v is Events.UnityEvent) return Activator.CreateInstance(v.GetType());
+            if (v is Events.UnityEvent e)
+            {
+                var copy = (Events.UnityEvent)Activator.CreateInstance(v.GetType());
+                copy.target = (GameObject)Remap(e.target, map);
+                copy.method = e.method;
+                return copy;
+            }
             if (v is Array a)
             {
                 Array copy = (Array)a.Clone();
@@ -118,12 +112,12 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object o)
         {
-            if (!o) return;
+            if (!o || o is Transform) return;
             if (o is GameObject go)
             {
                 go.Kill();
             }
-            else if (o is Component c && !(c is Transform))
+            else if (o is Component c)
             {
                 c.Kill();
                 c.gameObject.components.Remove(c);
@@ -134,18 +128,7 @@ namespace UnityEngine
             }
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.objects.Where(g => g.activeInHierarchy).ToList())
-            {
-                if (go is T g) return g;
-                foreach (Component c in go.components)
-                {
-                    if (c is T t) return t;
-                }
-            }
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object { return Engine.FindAll<T>().FirstOrDefault(); }
 
         public static void DontDestroyOnLoad(Object o)
         {

@@ -5,9 +5,15 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    /// <summary>
+    /// Listeners added by code, and the one call a view's file may set: the public method of that
+    /// name on the target's components.
+    /// </summary>
     public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
+        public GameObject target;
+        public string method;
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
@@ -15,6 +21,14 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             foreach (UnityAction a in listeners.ToArray()) a();
+            if (target)
+            {
+                foreach (Component c in target.components.ToArray())
+                {
+                    System.Reflection.MethodInfo m = c.GetType().GetMethod(method, System.Type.EmptyTypes);
+                    if (m != null) m.Invoke(c, null);
+                }
+            }
         }
     }
 }
