@@ -2,16 +2,11 @@ using System.Collections.Generic;
 
 public class RoomDataCenter : Singleton<RoomDataCenter>
 {
-    public RoomValue<byte> state = new RoomValue<byte>();
-    public RoomValue<byte> timerPosition = new RoomValue<byte>();
-    public RoomValue<Model.ActionValueInfo> action = new RoomValue<Model.ActionValueInfo> { Value = new Model.ActionValueInfo() };
+    public Property<byte> state = new Property<byte>();
+    public Property<byte> timerPosition = new Property<byte>();
+    public Property<Model.ActionValueInfo> action = new Property<Model.ActionValueInfo> { Value = new Model.ActionValueInfo() };
     public RoomPlayers players = new RoomPlayers();
     public BlindInfo blind = new BlindInfo();
-}
-
-public class RoomValue<T>
-{
-    public T Value;
 }
 
 public class RoomPlayers : List<PlayerStatusInfo>

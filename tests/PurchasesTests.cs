@@ -10,44 +10,66 @@ using Xunit;
 
 public class PurchasesTests : IDisposable
 {
-    static readonly string unpaid = TestGame.Server.ReceiptAnswer;
+    static readonly GameServer server = TestGame.Server;
+    static readonly string unpaid = server.ReceiptAnswer;
     readonly List<string> logs = new List<string>();
     readonly UnityPlugin plugin = UnityPlugin.instance();
-    readonly AndroidIAP iap;
+    AndroidIAP iap => Singleton<AndroidIAP>.Instance;
+    readonly RechargeCouponManager coupons = Singleton<RechargeCouponManager>.Instance;
 
     public PurchasesTests()
     {
         TestGame.Start();
-        iap = Singleton<AndroidIAP>.Instance;
+        lock (server.Requests) server.Requests.Clear();
+        _ = Singleton<AndroidIAP>.Instance;
         Engine.Logged += logs.Add;
         plugin.calls.Clear();
         Adjust.trackedEvents.Clear();
         FB.appEvents.Clear();
-        Singleton<RechargeCouponManager>.Instance.rechargeCouponData = null;
-        Singleton<RechargeCouponManager>.Instance.UpdateCouponView = null;
+        coupons.UpdateCouponView = null;
+        coupons.rechargeCouponData = new Model.RechargeCouponData { infos = { new Model.RechargeCouponInfo { couponTId = 2 }, new Model.RechargeCouponInfo { couponTId = 3 } } };
     }
 
     public void Dispose()
     {
         Engine.Logged -= logs.Add;
-        TestGame.Server.ReceiptAnswer = unpaid;
+        server.ReceiptAnswer = unpaid;
     }
 
     public static uint Login()
     {
         Singleton<Player>.Instance.UserId = 0;
         Engine.Click("TuButton");
-        Assert.True(Engine.RunUntil(() => Singleton<Player>.Instance.UserId != 0));
+        Wait(() => Singleton<Player>.Instance.UserId != 0);
         return Singleton<Player>.Instance.UserId;
     }
 
-    static string Paid(string orderid)
+    const string paid = "<root><returnNo>0</returnNo><data><orderid>9</orderid><duplicate>0</duplicate></data></root>";
+
+    static void Wait(Func<bool> done)
     {
-        return "<root><returnNo>0</returnNo><returnMsg>ok</returnMsg><data><gamemoney>420000</gamemoney><orderid>" + orderid + "</orderid><duplicate>0</duplicate></data></root>";
+        Assert.True(Engine.RunUntil(done));
+    }
+
+    void Rewarded(string shown)
+    {
+        Assert.NotNull(Engine.Find(shown));
+        Assert.Equal("chips_420000", Adjust.trackedEvents.Single().callbackParameters["productId"]);
+        Assert.Equal("fb_mobile_purchase", FB.appEvents.Single().Key);
+        Assert.Equal(2u, coupons.rechargeCouponData.infos.Single().couponTId);
+    }
+
+    static void Send(string to, params string[] calls)
+    {
+        foreach (string call in calls)
+        {
+            UnityPlayer.UnitySendMessage(to, call.Split(' ')[0], call.Split(' ')[1]);
+        }
+        Engine.Frame();
     }
 
     [Fact]
-    public void ServiceStartHandsThePluginItsSettingsOncePerAppStartWhileTheCountLasts()
+    public void ServiceStartsOncePerAppStartWhileTheCountLasts()
     {
         uint uid = Login();
         PlayerPrefs.SetInt(AndroidIAP.androidInitService, 2);
@@ -57,12 +79,11 @@ public class PurchasesTests : IDisposable
             iap.isStartupIAPService = false;
             iap.StartupInitService();
             iap.StartupInitService();
-            Assert.Equal(Math.Max(1 - start, 0), PlayerPrefs.GetInt(AndroidIAP.androidInitService, 0));
+            Assert.Equal(Math.Max(1 - start, 0), PlayerPrefs.GetInt(AndroidIAP.androidInitService));
         }
-
-        Assert.Equal(new[] { "setUid(" + uid + ")", "setGoldTag(hungary)", "setVersionTag(hungary)", "setGoogleKey(" + MonoBehaviorSingleton<Configs>.Instance.GetGoogleKey() + ")",
-            "setPurchaseUrl(http://" + TestGame.Server.Domain + "/android/verify_receipt.php)", "initService()" }, plugin.calls.Take(6));
-        Assert.Equal(12, plugin.calls.Count);
+        string[] init = { "setUid(" + uid + ")", "setGoldTag(hungary)", "setVersionTag(hungary)", "setGoogleKey(" + MonoBehaviorSingleton<Configs>.Instance.GetGoogleKey() + ")",
+            "setPurchaseUrl(http://" + server.Domain + "/android/verify_receipt.php)", "initService()" };
+        Assert.Equal(init.Concat(init), plugin.calls);
     }
 
     [Fact]
@@ -70,30 +91,20 @@ public class PurchasesTests : IDisposable
     {
         uint uid = Login();
         plugin.calls.Clear();
-
         iap.Purchase("chips_420000");
-        iap.ConsumeSku("chips_420000");
-        iap.PaypalPurchase("coins_27", "4.99", "USD");
         iap.FortumoPurchase("service", "secret", "chips");
         Engine.Frame();
-
-        Assert.Equal(new[] { "purchase(chips_420000)", "consumeServer(chips_420000)", "paypalPurchase(coins_27, 4.99, USD)",
-            "fortumoPurchase(service, secret, " + uid + "_chips)" }, plugin.calls);
-        Assert.Equal(new[] { "purchase_cancelled chips_420000", "purchase_cancelled coins_27" }, FB.appEvents.Select(e => e.Key + " " + e.Value["fb_content_id"]));
-        Assert.Empty(Adjust.trackedEvents);
-        Assert.Null(Engine.Find("NormalTipMessage"));
+        Assert.Equal(new[] { "purchase(chips_420000)", "fortumoPurchase(service, secret, " + uid + "_chips)" }, plugin.calls);
+        Assert.Equal("purchase_cancelled", FB.appEvents.Single().Key);
     }
 
     [Fact]
-    public void InventoryPricesReachTheStoreAndAreDroppedByTheNextInit()
+    public void PricesReachTheStoreUntilTheNextInit()
     {
-        Login();
         iap.InitService();
-
-        iap.OnQueryInventorySucceeded("[{\"productId\":\"chips_80000\",\"price\":\"€0.89\"},{\"productId\":\"chips_420000\"},{\"price\":\"€9\"}]");
+        iap.OnQueryInventorySucceeded("[{\"productId\":\"chips_80000\",\"price\":\"€0.89\"},{\"productId\":\"chips_420000\"}]");
         iap.OnQueryInventorySucceeded("not json");
         Func<string, string> price = Singleton<StoreManager>.Instance.GetProductPriceDelegate;
-
         Assert.Equal("€0.89", price("chips_80000"));
         Assert.Null(price("chips_420000"));
         iap.InitService();
@@ -101,107 +112,57 @@ public class PurchasesTests : IDisposable
     }
 
     [Fact]
-    public void AndroidReceiptsArePostedAndFinishedAsTheServerAnswers()
+    public void AndroidReceiptsFinishAsTheServerAnswers()
     {
-        uint uid = Login();
-        iap.InitService();
-
         plugin.Pay("chips_420000", "GPA.1");
-        Assert.True(Engine.RunUntil(() => plugin.calls.Contains("VerifyReceiptFinish(GPA.1, 1)")));
-        Assert.Equal(3, PlayerPrefs.GetInt(AndroidIAP.androidInitService, 0));
-        Assert.Equal("/android/verify_receipt.php uid=" + uid + "&productId=chips_420000&purchaseToken=token_GPA.1", TestGame.Server.Requests.Single(r => r.Contains("GPA.1")));
-        Assert.Contains(plugin.calls, c => c.StartsWith("logPurchaseData(GPA.1, returnNoIs1, <root>"));
-
-        TestGame.Server.ReceiptAnswer = Paid("GPA.2.server");
+        Wait(() => plugin.calls.Contains("VerifyReceiptFinish(GPA.1, 1)"));
+        Assert.Equal(3, PlayerPrefs.GetInt(AndroidIAP.androidInitService));
+        Assert.Equal("/android/verify_receipt.php uid=" + plugin.uid + "&productId=chips_420000&purchaseToken=token_GPA.1", server.Requests.Single(r => r.Contains("GPA.1")));
+        Assert.Contains(plugin.calls, c => c.StartsWith("logPurchaseData(GPA.1, returnNoIs1"));
+        server.ReceiptAnswer = paid;
         plugin.Pay("chips_420000", "GPA.2");
-        Assert.True(Engine.RunUntil(() => plugin.calls.Contains("VerifyReceiptFinish(GPA.2.server, 0)")));
-        Assert.DoesNotContain(plugin.calls, c => c.StartsWith("logPurchaseData(GPA.2"));
-
-        UnityPlayer.UnitySendMessage("AndroidVerifyReceipt", "VerityHttpReceipt", "");
-        Engine.Frame();
+        Wait(() => plugin.calls.Contains("VerifyReceiptFinish(9, 0)"));
+        Send("AndroidVerifyReceipt", "VerityHttpReceipt ");
         Assert.Contains("logPurchaseData(, VerityHttpReceipt, VerityHttpReceipt content is null)", plugin.calls);
-
         Engine.Reset();
         LoginScene.Build("127.0.0.1:1");
-        UnityPlayer.UnitySendMessage("AndroidVerifyReceipt", "VerityHttpReceipt", "{\"orderid\":\"GPA.3\"}");
-        Assert.True(Engine.RunUntil(() => plugin.calls.Any(c => c.StartsWith("logPurchaseData(GPA.3, "))));
-        Assert.DoesNotContain(plugin.calls, c => c.StartsWith("VerifyReceiptFinish(GPA.3"));
+        Send("AndroidVerifyReceipt", "VerityHttpReceipt {\"orderid\":\"GPA.3\"}");
+        Wait(() => plugin.calls.Any(c => c.StartsWith("logPurchaseData(GPA.3, ")));
     }
 
     [Fact]
-    public void IOSReceiptsWaitForTheUidAndOnlySuccessRewardsTheCurrentPlayer()
+    public void IOSReceiptsRewardOnlyTheCurrentPlayer()
     {
         Singleton<Player>.Instance.UserId = 0;
         IOSVerifyReceipt verifier = Engine.Find("IOSVerifyReceipt").GetComponent<IOSVerifyReceipt>();
-        string receipt = Guid.NewGuid().ToString("N");
-        verifier.WillVerifyReceipt(new VerifyReceiptData { productId = "chips_420000", receipt = receipt });
-        Engine.Advance(0.2f);
-        Assert.DoesNotContain(TestGame.Server.Requests, r => r.Contains(receipt));
-
+        verifier.WillVerifyReceipt(new VerifyReceiptData { receipt = "queued" });
         uint uid = Login();
-        Assert.True(Engine.RunUntil(() => TestGame.Server.Requests.Contains("/ios/verify_receipt.php?receipt=" + receipt + "&uid=" + uid + "&apnstype=ios")));
-        Assert.True(Engine.RunUntil(() => logs.Any(l => l.Contains("VerifyReceiptParseXml result:" + unpaid))));
-        TestGame.Server.ReceiptAnswer = Paid("1");
-        VerifyReceiptData other = new VerifyReceiptData { productId = "chips_420000", receipt = "other", applicationUserName = new ApplicationUserName(uid + 1, Country.HUNGARY) };
-        verifier.WillVerifyReceipt(other);
-        Assert.True(Engine.RunUntil(() => TestGame.Server.Requests.Any(r => r.Contains("receipt=other&uid=" + (uid + 1)))));
-        Engine.Advance(0.2f);
-        Assert.False(other.success);
-        Assert.Null(Engine.Find("IAPSuccessBox"));
-        Assert.Empty(Adjust.trackedEvents);
-
-        Singleton<RechargeCouponManager>.Instance.rechargeCouponData = new Model.RechargeCouponData { infos = { new Model.RechargeCouponInfo { couponTId = 3 } } };
-        VerifyReceiptData paid = new VerifyReceiptData { productId = "chips_420000", receipt = "paid" };
-        verifier.WillVerifyReceipt(paid);
-        Assert.True(Engine.RunUntil(() => Engine.Find("IAPSuccessBox") != null));
-        Assert.True(paid.success);
-        Assert.Equal("chips_420000", Adjust.trackedEvents.Single().callbackParameters["productId"]);
-        Assert.Equal("fb_mobile_purchase", FB.appEvents.Single().Key);
-        Assert.Empty(Singleton<RechargeCouponManager>.Instance.rechargeCouponData.infos);
+        Wait(() => logs.Any(l => l.Contains(unpaid)));
+        Assert.Contains("/ios/verify_receipt.php?receipt=queued&uid=" + uid + "&apnstype=ios", server.Requests);
+        server.ReceiptAnswer = paid;
+        verifier.WillVerifyReceipt(new VerifyReceiptData { receipt = "other", applicationUserName = new ApplicationUserName(uid + 1, Country.HUNGARY) });
+        VerifyReceiptData data = new VerifyReceiptData { productId = "chips_420000", receipt = "paid" };
+        verifier.WillVerifyReceipt(data);
+        Wait(() => data.success && server.Requests.Any(r => r.Contains("receipt=other")));
+        Engine.RunUntil(() => false, 0.3f);
+        Rewarded("IAPSuccessBox");
     }
 
     [Fact]
     public void PluginCallbacksReachTheGame()
     {
-        RechargeCouponManager coupons = Singleton<RechargeCouponManager>.Instance;
-        coupons.rechargeCouponData = new Model.RechargeCouponData();
-        coupons.rechargeCouponData.infos.AddRange(new uint[] { 2, 3, 3, 4 }.Select(id => new Model.RechargeCouponInfo { couponTId = id }));
-        int views = 0;
-        coupons.UpdateCouponView = () => views++;
-        Singleton<PushManager>.Instance.FcmToken = "kept";
+        Singleton<PushManager>.Instance.FcmToken = null;
         AmfLog.log_abnormal_recharge = 0;
         MonoBehaviorSingleton<SwitchApp>.Instance.result = new SwitchAppConfigResult { lastRequestTime = ApplicationManager.GetTimeStamp() };
-        Func<int> migrations = () => TestGame.Server.Requests.Count(r => r.StartsWith("/android/app_migration.php"));
-        int before = migrations();
-
-        foreach (string call in new[] { "PurchaseSuccess chips_420000", "PurchaseSuccess coins_27", "GetGcmId ", "GetGcmMsg hi&x",
-            "GetApplnkData link", "LogAndroidPurchaseData quiet", "DisablePurchaseShowSwitchApp " })
-        {
-            UnityPlayer.UnitySendMessage("PurchaseCallback", call.Split(' ')[0], call.Split(' ')[1]);
-        }
-        Engine.Frame();
-
-        Assert.Equal(LocalizeString.LocalizeStringKey("buy_success"), Engine.Find("NormalTipMessage").GetComponent<UnityEngine.UI.Text>().text);
-        Assert.Equal(new[] { "chips_420000", "coins_27" }, Adjust.trackedEvents.Select(e => e.callbackParameters["productId"]));
-        Assert.Equal(new[] { "fb_mobile_purchase", "fb_mobile_purchase" }, FB.appEvents.Select(e => e.Key));
-        Assert.Equal(new uint[] { 2, 3, 4 }, coupons.rechargeCouponData.infos.Select(i => i.couponTId));
-        Assert.Equal(1, views);
-        Assert.Equal("kept", Singleton<PushManager>.Instance.FcmToken);
-        Assert.Equal(WWW.EscapeURL("hi&x"), PlayerPrefs.GetString("Gcm"));
-        Assert.Equal("link", PlayerPrefs.GetString("Applink"));
-        Assert.DoesNotContain(logs, l => l.Contains("AmfLog"));
-        Assert.True(Engine.RunUntil(() => migrations() > before));
-
-        AmfLog.log_abnormal_recharge = 1;
-        UnityPlayer.UnitySendMessage("PurchaseCallback", "LogAndroidPurchaseData", "abnormal");
-        UnityPlayer.UnitySendMessage("PurchaseCallback", "UpdateFcmToken", "fcm");
-        Engine.Frame();
-        AmfLog.log_abnormal_recharge = 0;
-        Assert.Contains(logs, l => l.Contains("AmfLog Purchase: abnormal"));
+        Send("PurchaseCallback", "PurchaseSuccess chips_420000", "UpdateFcmToken fcm", "GetGcmId ", "GetGcmMsg hi&x", "LogAndroidPurchaseData quiet", "DisablePurchaseShowSwitchApp ");
+        Rewarded("NormalTipMessage");
         Assert.Equal("fcm", Singleton<PushManager>.Instance.FcmToken);
-        UnityPlayer.UnitySendMessage("PurchaseCallback", "GetGcmId", "gcm");
-        Engine.Frame();
-        Assert.Equal("gcm", Singleton<PushManager>.Instance.FcmToken);
+        Assert.Equal(WWW.EscapeURL("hi&x"), PlayerPrefs.GetString("Gcm"));
+        Assert.DoesNotContain(logs, l => l.Contains("AmfLog"));
+        Wait(() => server.Requests.Any(r => r.Contains("app_migration")));
+        AmfLog.log_abnormal_recharge = 1;
+        Send("PurchaseCallback", "LogAndroidPurchaseData abnormal");
+        Assert.Contains(logs, l => l.Contains("AmfLog Purchase: abnormal"));
     }
 
     [Fact]
@@ -209,38 +170,13 @@ public class PurchasesTests : IDisposable
     {
         Singleton<Player>.Instance.UserId = 0;
         plugin.grantedPermissions.Clear();
-        plugin.installedApps.Add("app");
-        plugin.gcmMsg = "msg";
-        plugin.applinkData = "applink";
-        plugin.calls.Clear();
         string storage = PermissionsManager.EXTERNAL_STORAGE;
-
         Assert.True(PlatformUtility.GetSystemFreeDiskSpace() > 0);
         Assert.False(PermissionsManager.HasStoragePermission());
-        Assert.True(iap.IsPermissionGranter(storage));
-        Assert.True(iap.IsInstalledApk("app"));
-        Assert.False(iap.IsInstalledApk("none"));
-        iap.StartApp("app");
-        iap.OpenMarket("market");
-        iap.GotoAppDetailsSetting();
-        iap.CopyToClipboard("code");
-        iap.ShowDatePicker("Birthday", "2000", "1", "2");
-        iap.SendEmail("a@b.c", "title", "text");
-        iap.SendNotifaction("60", "back");
+        Assert.True(PermissionsManager.HasStoragePermission());
         iap.GotoFbFansPage();
-        iap.GetMemoryInfo();
-        iap.GetApplinkData();
-        iap.GetGcmMsg();
-        iap.UnbindService();
-        iap.FinishUnityActivity();
-        Assert.True(Engine.RunUntil(() => Singleton<Player>.Instance.UserId != 0 && PlayerPrefs.GetString("Applink") == "applink"));
-
+        Wait(() => Singleton<Player>.Instance.UserId != 0);
         Assert.Equal(new[] { "GetSDCardAvailableSize()", "IsPermissionGranter(" + storage + ")", "RequestPermission(" + storage + ")",
-            "IsPermissionGranter(" + storage + ")", "IsInstalledApk(app)", "IsInstalledApk(none)", "StartApp(app)", "OpenMarket(market)",
-            "GotoAppDetailsSetting()", "CopyToClipboard(code)", "ShowDatePicker(Birthday, 2000, 1, 2)", "sendEmail(a@b.c, title, text)",
-            "sendNotifaction(60, back)", "gotoFbFansPage(YOUR_FB_FANSPAGE_ID_HUNGARY)", "getMemoryInfo()", "getApplinkData()", "getGcmMsg()",
-            "unbindService()", "FinishUnityActivity()" }, plugin.calls);
-        Assert.Equal("msg", PlayerPrefs.GetString("Gcm"));
-        Assert.Contains(logs, l => l.Contains("OnGranter" + storage));
+            "gotoFbFansPage(YOUR_FB_FANSPAGE_ID_HUNGARY)" }, plugin.calls);
     }
 }

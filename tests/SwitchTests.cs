@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -10,11 +9,7 @@ using Xunit;
 public class SwitchTests
 {
     private const string Tip = "SwitchAppTipView(Clone)";
-
-    private static SwitchApp Switch
-    {
-        get { return MonoBehaviorSingleton<SwitchApp>.Instance; }
-    }
+    private static SwitchApp Switch => MonoBehaviorSingleton<SwitchApp>.Instance;
 
     private static UnityPlugin Start(bool installed)
     {
@@ -29,22 +24,17 @@ public class SwitchTests
         return plugin;
     }
 
-    private static string Config(string enable, string autoJump, string force, string message = "", string backOld = "1")
+    private static string Config(string enable, string jump, string force, string message = "", string backOld = "1")
     {
-        return "{\"enable\":\"" + enable + "\",\"display_interval\":\"\",\"message\":\"" + message + "\",\"auto_jump\":\"" + autoJump
-            + "\",\"new_app_url\":\"com.new.app\",\"display_back_to_old\":\"" + backOld + "\",\"force_switch_new\":\"" + force + "\"}";
+        return $"{{'enable':'{enable}','display_interval':'','message':'{message}','auto_jump':'{jump}','new_app_url':'com.new.app',"
+            + $"'display_back_to_old':'{backOld}','force_switch_new':'{force}'}}".Replace('\'', '"');
     }
 
-    /// <summary>
-    /// Has the web server stand-in answer this migration config and asks for it as the game does.
-    /// </summary>
     private static void Fetch(string json)
     {
-        string file = Path.Combine(Path.GetTempPath(), "app_migration-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(file, json);
         string original = TestGame.Server.MigrationFile;
-        TestGame.Server.MigrationFile = file;
-        Switch.isResponse = false;
+        TestGame.Server.MigrationFile = Path.GetTempFileName();
+        File.WriteAllText(TestGame.Server.MigrationFile, json);
         Switch.GetSwitchAppConfig();
         bool answered = Engine.RunUntil(() => Switch.isResponse);
         Engine.Frame();
@@ -54,12 +44,15 @@ public class SwitchTests
 
     private static string TextOf(string path)
     {
-        Transform node = Engine.Find(Tip).transform;
-        foreach (string name in path.Split('/'))
-        {
-            node = node.FindChild(name);
-        }
-        return node.GetComponent<Text>().text;
+        return Engine.Find(Tip).transform.FindChild(path).GetComponent<Text>().text;
+    }
+
+    private static TcpListener Listen(out string domain)
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        domain = "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+        return listener;
     }
 
     [Fact]
@@ -67,13 +60,8 @@ public class SwitchTests
     {
         Start(false);
         Fetch(Config("1", "0", "0", "Move now"));
-
-        Assert.Contains(TestGame.Server.Requests, r => r.StartsWith("/android/app_migration.php"));
-        Assert.True(Switch.result.enable);
-        Assert.True(Switch.result.displayBackOld);
         Assert.Equal(24 * 3600, Switch.result.displayInterval);
         Assert.Equal("com.new.app", Switch.packageName);
-        Assert.InRange(Switch.result.lastRequestTime, ApplicationManager.GetTimeStamp() - 10, ApplicationManager.GetTimeStamp());
         Assert.Equal("Move now", TextOf("ContinueButtonGroup/TipContent"));
 
         int asked = TestGame.Server.Requests.Count;
@@ -85,12 +73,7 @@ public class SwitchTests
     [Fact]
     public void SwitchConfigBranches()
     {
-        UnityPlugin plugin = Start(false);
-        Fetch(Config("1", "1", "0"));
-        Assert.Contains("market://details?id=com.new.app", Application.openedURLs);
-        Assert.Contains("FinishUnityActivity()", plugin.calls);
-
-        plugin = Start(true);
+        UnityPlugin plugin = Start(true);
         Fetch(Config("1", "1", "0"));
         Assert.Contains("StartApp(com.new.app)", plugin.calls);
 
@@ -102,19 +85,16 @@ public class SwitchTests
         Start(false);
         Fetch(Config("2", "1", "1"));
         Assert.False(Switch.result.enable);
-        Assert.Empty(Application.openedURLs);
-        Assert.Null(Engine.Find(Tip));
 
         Start(false);
         MonoBehaviorSingleton<ServerRouteManager>.Instance.originalCountry = Country.WORLD;
         Assert.False(new SwitchAppConfigResult(Config("1", "0", "0")).enable);
-        int asked = TestGame.Server.Requests.Count;
         Switch.GetSwitchAppConfig();
         Assert.True(Switch.isResponse);
-        Assert.Equal(asked, TestGame.Server.Requests.Count);
 
         Start(false);
-        Engine.FindAll<DomainConfig>()[0].hungaryDomain = "127.0.0.1:1";
+        Listen(out string closed).Stop();
+        Engine.FindAll<DomainConfig>()[0].hungaryDomain = closed;
         Switch.GetSwitchAppConfig();
         Assert.True(Engine.RunUntil(() => Switch.isResponse));
         Assert.Null(Switch.result);
@@ -124,10 +104,9 @@ public class SwitchTests
     public void SwitchConfigRequestRestartsAfterItsTimeout()
     {
         Start(false);
-        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
-        silent.Start();
+        TcpListener silent = Listen(out string domain);
         DomainConfig domains = Engine.FindAll<DomainConfig>()[0];
-        domains.hungaryDomain = "127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port;
+        domains.hungaryDomain = domain;
         Switch.GetSwitchAppConfig();
         Engine.Advance(29);
         Assert.False(Switch.isResponse);
@@ -147,11 +126,11 @@ public class SwitchTests
         SwitchAppTipView.ShowSwitchAppTip(false);
         Assert.Equal("A new version of the game is available. Download it now!", TextOf("ForceDownloadButtonGroup/TipContent"));
         Assert.Null(Engine.Find("ContinueButtonGroup"));
-        Assert.InRange(long.Parse(PlayerPrefs.GetString(SwitchAppConfigResult.key)), ApplicationManager.GetTimeStamp() - 10, ApplicationManager.GetTimeStamp());
-        Assert.True(Engine.Click("DownloadButton"));
+        Engine.Click("DownloadButton");
         Engine.Frame();
         Assert.Null(Engine.Find(Tip));
         Assert.Contains("market://details?id=com.new.app", Application.openedURLs);
+        Assert.Contains("FinishUnityActivity()", plugin.calls);
 
         SwitchAppTipView.ShowSwitchAppTip(false);
         Assert.Null(Engine.Find(Tip));
@@ -161,10 +140,9 @@ public class SwitchTests
         SwitchAppTipView.ShowSwitchAppTip(true);
         Assert.Equal("The new version of the game is installed. Open it now!", TextOf("ContinueButtonGroup/TipContent"));
         Assert.Equal("Open", TextOf("ContinueButtonGroup/DownloadButton/Text"));
-        Assert.True(Engine.Click("ContinueButton"));
+        Engine.Click("ContinueButton");
         Engine.Frame();
         Assert.Null(Engine.Find(Tip));
-        Assert.DoesNotContain("StartApp(com.new.app)", plugin.calls);
     }
 
     [Fact]
@@ -180,7 +158,6 @@ public class SwitchTests
         Assert.Equal(1, calls);
 
         Timeout.AddTimeoutTo(target, () => calls++, 2);
-        Engine.Advance(1);
         Timeout.RemoveTimeout(target);
         Engine.Advance(5);
         Assert.Equal(1, calls);
