@@ -55,6 +55,7 @@ public class LoginManager : MonoBehaviorSingleton<LoginManager>
         JsonData data = JsonMapper.ToObject(www.text);
         Singleton<Player>.Instance.UserId = uint.Parse(data["uid"].ToString());
         Singleton<Player>.Instance.Token = (string)data["token"];
+        Singleton<AndroidIAP>.Instance.StartupInitService();
         MonoBehaviorSingleton<SocketManager>.Instance.HttpLoginSuccese((string)data["ip"], (string)data["port"]);
     }
 }

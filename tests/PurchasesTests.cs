@@ -71,8 +71,10 @@ public class PurchasesTests : IDisposable
     [Fact]
     public void ServiceStartsOncePerAppStartWhileTheCountLasts()
     {
+        PlayerPrefs.SetInt(AndroidIAP.androidInitService, 3);
+        iap.isStartupIAPService = false;
         uint uid = Login();
-        PlayerPrefs.SetInt(AndroidIAP.androidInitService, 2);
+        Assert.Equal(2, PlayerPrefs.GetInt(AndroidIAP.androidInitService));
         plugin.calls.Clear();
         for (int start = 0; start < 3; start++)
         {
