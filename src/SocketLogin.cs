@@ -50,8 +50,9 @@ namespace com.ralroria.socialpoker
         {
             Close();
             Player player = Singleton<Player>.Instance;
-            Packet login = LoginCode.SocketLogin(player.PlayerLoginType == Config.LoginType.kLoginTypeFb, player.FacebookId, player.UserId, player.Token);
-            Log.PrintLog("SocketLogin " + ip + ":" + port + " uid " + player.UserId, LogChannel.Socket);
+            bool facebook = player.PlayerLoginType == Config.LoginType.kLoginTypeFb;
+            Packet login = LoginCode.SocketLogin(facebook, player.FacebookId, player.UserId, player.Token);
+            Log.PrintLog("SocketLogin " + ip + ":" + port + " uid " + player.UserId + (facebook ? " fbid " + player.FacebookId : string.Empty), LogChannel.Socket);
             TcpClient tcp = new TcpClient();
             client = tcp;
             new Thread(() => Receive(tcp, login)) { IsBackground = true }.Start();

@@ -9,7 +9,7 @@ using static Config.ChipInType;
 
 public class TableTests
 {
-    static ActionBoardManager B => Singleton<ActionBoardManager>.Instance;
+    static ActionBoardManager Board => Singleton<ActionBoardManager>.Instance;
     static RoomDataCenter Room => Singleton<RoomDataCenter>.Instance;
     static Player Me => Singleton<Player>.Instance;
     static GuessCardsManager Guess => Singleton<GuessCardsManager>.Instance;
@@ -23,7 +23,7 @@ public class TableTests
         Engine.Click("TuButton");
         Assert.True(Engine.RunUntil(() => MonoBehaviorSingleton<LoginManager>.Instance.isLoginSuccess));
         lock (TestGame.Server.Received) TestGame.Server.Received.Clear();
-        B.autoType = kAutoChipInTypeNull;
+        Board.autoType = kAutoChipInTypeNull;
     }
 
     static void Sit()
@@ -33,18 +33,18 @@ public class TableTests
         Room.players.Add(new PlayerStatusInfo { userId = Me.UserId, seatNo = 3, BankRoll = 800 });
     }
 
-    static byte[] Body(params object[] fs)
+    static byte[] Body(params object[] fields)
     {
-        var b = new ByteBuffer();
-        foreach (object f in fs)
-            if (f is byte x) b.WriteByte(x); else if (f is ushort y) b.WriteUshort(y); else if (f is uint z) b.WriteUint(z); else b.WriteUlong((ulong)f);
-        return b.ToArray();
+        var buffer = new ByteBuffer();
+        foreach (object field in fields)
+            if (field is byte b) buffer.WriteByte(b); else if (field is ushort u) buffer.WriteUshort(u); else if (field is uint i) buffer.WriteUint(i); else buffer.WriteUlong((ulong)field);
+        return buffer.ToArray();
     }
 
     static void PushBoard(byte timer, BoardActionType t)
     {
         bool changed = false;
-        B.actionBoardChangedHandler = i => changed = true;
+        Board.actionBoardChangedHandler = i => changed = true;
         TestGame.Server.Push(16399, Body(timer, (byte)t, 200u, 400u, 5000u));
         Assert.True(Engine.RunUntil(() => changed));
         Assert.Equal(timer, Room.timerPosition.Value);
@@ -70,11 +70,11 @@ public class TableTests
         LogIn();
         Sit();
         Room.players.Add(new PlayerStatusInfo { userId = 1, seatNo = 5 });
-        B.autoType = auto;
-        B.autoCallValue = 200;
+        Board.autoType = auto;
+        Board.autoCallValue = 200;
         PushBoard(timer, board);
         if (sent != kChipInTypeNull) Assert.Equal(Body((byte)sent, 200u), Sent(4101));
-        Assert.Equal(sent == kChipInTypeNull ? auto : kAutoChipInTypeNull, B.autoType);
+        Assert.Equal(sent == kChipInTypeNull ? auto : kAutoChipInTypeNull, Board.autoType);
     }
 
     [Fact]
@@ -86,10 +86,10 @@ public class TableTests
         Guess.ShowGuessCardsView();
         PushBoard(3, kBoardActionTypeAllin);
         Assert.False(Singleton<ChatManager>.Instance.isShow || Guess.isShow);
-        B.RequestChipIn(kChipInTypeCall);
+        Board.RequestChipIn(kChipInTypeCall);
         Assert.Equal(Body((byte)kChipInTypeCall, 200u), Sent(4101));
         Assert.True(Singleton<ChatManager>.Instance.isShow && Guess.isShow);
-        B.RequestChipIn(kChipInTypeAllin);
+        Board.RequestChipIn(kChipInTypeAllin);
         Assert.Equal(Body((byte)kChipInTypeAllin, 400u), Sent(4101));
         MonoBehaviorSingleton<SocketManager>.Instance.SendPacket(ActionBoardCode.RequestShowHand());
         Assert.Empty(Sent(4129));
@@ -100,7 +100,7 @@ public class TableTests
     {
         LogIn();
         var type = kChipInTypeNull;
-        B.playerChipinHandler = (t, u) => type = u == 4242 ? t : type;
+        Board.playerChipinHandler = (t, u) => type = u == 4242 ? t : type;
         TestGame.Server.Push(16398, Body((byte)kChipInTypeRaise, 4242u));
         Assert.True(Engine.RunUntil(() => type == kChipInTypeRaise));
     }
@@ -116,10 +116,10 @@ public class TableTests
     public void RefreshActionBoardAutoType(BoardActionType type, AutoChipInType before, AutoChipInType after)
     {
         Sit();
-        B.autoType = before;
-        B.autoCallValue = 200;
-        B.RefreshActionBoard(new ActionValueInfo { playerActionType = (byte)type, callValue = 200, allInValue = 800 }, 300, 3);
-        Assert.Equal(after, B.autoType);
+        Board.autoType = before;
+        Board.autoCallValue = 200;
+        Board.RefreshActionBoard(new ActionValueInfo { playerActionType = (byte)type, callValue = 200, allInValue = 800 }, 300, 3);
+        Assert.Equal(after, Board.autoType);
     }
 
     [Fact]
@@ -128,27 +128,27 @@ public class TableTests
         LogIn();
         Sit();
         ActionInfo changed = null;
-        B.actionBoardChangedHandler = i => changed = i;
-        B.autoType = kAutoChipInTypeFold;
+        Board.actionBoardChangedHandler = i => changed = i;
+        Board.autoType = kAutoChipInTypeFold;
         Singleton<RoomManager>.Instance.gameBeginHandler(new GameBeginInfo { acInfo = new ActionInfo() });
-        Assert.Equal(kAutoChipInTypeNull, B.autoType);
-        B.autoType = kAutoChipInTypeCall;
+        Assert.Equal(kAutoChipInTypeNull, Board.autoType);
+        Board.autoType = kAutoChipInTypeCall;
         Singleton<RoomManager>.Instance.popPlayerHandler(new PopPlayersInfo { players = { new PlayerStatusInfo { userId = Me.UserId } } });
-        Assert.Equal(kAutoChipInTypeNull, B.autoType);
-        Assert.False(B.ShowQuickBet);
-        B.ShowQuickBet = true;
+        Assert.Equal(kAutoChipInTypeNull, Board.autoType);
+        Assert.False(Board.ShowQuickBet);
+        Board.ShowQuickBet = true;
         Events.settlementHandler(new SettlementInfo());
-        Assert.False(B.ShowQuickBet);
+        Assert.False(Board.ShowQuickBet);
         Room.state.Value = 1;
         Room.action.Value = new ActionValueInfo();
         Events.reloadRoomHandler();
         Assert.Same(Room.action.Value, changed.avInfo);
         Events.playerBetValueOnTableHandler = seat => seat == 3 ? 200ul : 0ul;
-        Assert.Equal(1000ul, B.GetMyRollAndBetValue());
-        Assert.True(B.IsAllIn(1000));
-        Assert.False(B.IsAllIn(999));
+        Assert.Equal(1000ul, Board.GetMyRollAndBetValue());
+        Assert.True(Board.IsAllIn(1000));
+        Assert.False(Board.IsAllIn(999));
         Room.players.Clear();
-        Assert.False(B.IsAllIn(1000));
+        Assert.False(Board.IsAllIn(1000));
     }
 
     [Theory]
