@@ -29,16 +29,25 @@ public static class TestGame
     {
         Engine.Reset();
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "PlayerPrefs-" + Guid.NewGuid().ToString("N") + ".json");
-        PacketDataManager packets = Singleton<PacketDataManager>.Instance;
-        packets.Clear();
-        foreach (Delegate handler in packets.SocketDataDecodeCompleteMethod?.GetInvocationList() ?? new Delegate[0])
+        Singleton<PacketDataManager>.Instance.Clear();
+        Singleton<PacketDataManager>.Instance.SocketDataDecodeCompleteMethod = Alive(Singleton<PacketDataManager>.Instance.SocketDataDecodeCompleteMethod);
+        Singleton<EventSystem>.Instance.loginSceneLoadCompleteHandler = Alive(Singleton<EventSystem>.Instance.loginSceneLoadCompleteHandler);
+        LoginScene.Build(Server.Domain);
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// The handlers less those of objects the last scene left behind (Engine.Reset sends no OnDestroy).
+    /// </summary>
+    private static T Alive<T>(T handlers) where T : Delegate
+    {
+        foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
         {
             if (handler.Target is UnityEngine.Object && (UnityEngine.Object)handler.Target == null)
             {
-                packets.SocketDataDecodeCompleteMethod -= (PacketDataManager.SocketDataDecodeComplete)handler;
+                handlers = (T)Delegate.Remove(handlers, handler);
             }
         }
-        LoginScene.Build(Server.Domain);
-        Engine.Frame();
+        return handlers;
     }
 }
