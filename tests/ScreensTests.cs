@@ -5,11 +5,6 @@ using Xunit;
 
 public class ScreensTests
 {
-    private static string TextOf(string name)
-    {
-        return Engine.Find(name).GetComponent<Text>().text;
-    }
-
     private static T Child<T>(GameObject parent, string name) where T : Component
     {
         GameObject obj = new GameObject(name, typeof(T));
@@ -41,15 +36,15 @@ public class ScreensTests
         TestGame.Start();
         List<ButtonIndex> pressed = new List<ButtonIndex>();
         Singleton<BoxMangager>.Instance.CreateConfirmBox("Open the settings?", null, "Cancel", "OK", false, PopupType.AndroidPermissionRationale, (tag, index) => pressed.Add(index));
-        Assert.Equal("Open the settings?", TextOf("Content"));
-        Assert.Equal("Cancel", TextOf("LeftButton"));
-        Assert.Equal("OK", TextOf("RightButton"));
+        Assert.Equal("Open the settings?", TestGame.TextOf("Content"));
+        Assert.Equal("Cancel", TestGame.TextOf("LeftButton"));
+        Assert.Equal("OK", TestGame.TextOf("RightButton"));
         Assert.True(Engine.Click("LeftButton"));
         Engine.Frame();
         Assert.Null(Engine.Find("AndroidPermissionRationale"));
 
         Singleton<BoxMangager>.Instance.CreateConfirmBoxOneOkButton("Purchase successful!", string.Empty, false, PopupType.IAPSuccessBox, (tag, index) => pressed.Add(index));
-        Assert.Equal("OK", TextOf("OkButton"));
+        Assert.Equal("OK", TestGame.TextOf("OkButton"));
         Assert.True(Engine.Click("OkButton"));
         Engine.Frame();
         Assert.Null(Engine.Find("IAPSuccessBox"));
@@ -66,7 +61,7 @@ public class ScreensTests
         NormalTipMessage.ShowNormalTipMessage("Purchase successful!", false);
 
         Assert.Equal(new[] { "Chips sent!" }, Engine.FindAll<Text>().FindAll(t => t.name == "NormalBanner").ConvertAll(t => t.text));
-        Assert.Equal("Purchase successful!", TextOf("NormalTipMessage"));
+        Assert.Equal("Purchase successful!", TestGame.TextOf("NormalTipMessage"));
     }
 
     [Fact]
@@ -82,8 +77,8 @@ public class ScreensTests
         Engine.Frame();
 
         GameObject tip = Engine.Find("SwitchAppTipView(Clone)");
-        Assert.Equal("Try the new app!", TextOf("TipContent"));
-        Assert.Equal("Select version", TextOf("Title"));
+        Assert.Equal("Try the new app!", TestGame.TextOf("TipContent"));
+        Assert.Equal("Select version", TestGame.TextOf("Title"));
 
         MonoBehaviorSingleton<PopupsManager>.Instance.Remove(tip);
         Engine.Frame();
@@ -185,11 +180,11 @@ public class ScreensTests
         Engine.Frame();
 
         Engine.Click("Btn2");
-        Assert.Equal("3 sent, 1 failed.", TextOf("NormalBanner"));
+        Assert.Equal("3 sent, 1 failed.", TestGame.TextOf("NormalBanner"));
         new KeyShooter().Show("no_such_key");
-        Assert.Equal("no_such_key", TextOf("NormalBanner"));
+        Assert.Equal("no_such_key", TestGame.TextOf("NormalBanner"));
         Engine.Click("Btn12");
-        Assert.Equal("Data error, please log in again.", TextOf("Content"));
+        Assert.Equal("Data error, please log in again.", TestGame.TextOf("Content"));
         Assert.True(Engine.Click("OkButton"));
 
         Engine.Click("AccountBinding");

@@ -36,6 +36,11 @@ public static class TestGame
         Engine.Frame();
     }
 
+    public static string TextOf(string name)
+    {
+        return Engine.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
     /// <summary>
     /// The handlers less those of objects the last scene left behind (Engine.Reset sends no OnDestroy).
     /// </summary>
