@@ -33,22 +33,23 @@ public class PacketDataManager
     {
         while (true)
         {
-            ByteBuffer buffer;
+            byte[] packet;
             lock (received)
             {
                 if (received.Count < 4)
                 {
                     return;
                 }
-                int size = 4 + BitConverter.ToUInt16(received.ToArray(), 2);
+                int size = 4 + BitConverter.ToUInt16(new byte[] { received[2], received[3] }, 0);
                 if (received.Count < size)
                 {
                     return;
                 }
-                buffer = new ByteBuffer(received.GetRange(0, size).ToArray());
+                packet = received.GetRange(0, size).ToArray();
                 received.RemoveRange(0, size);
             }
-            ushort cmd = BitConverter.ToUInt16(buffer.ToArray(), 0);
+            ushort cmd = BitConverter.ToUInt16(packet, 0);
+            ByteBuffer buffer = new ByteBuffer(packet);
             object objectStruct = PacketDecoder.Decode(cmd, buffer);
             if (SocketDataDecodeCompleteMethod != null)
             {
