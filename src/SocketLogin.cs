@@ -75,6 +75,7 @@ namespace com.ralroria.socialpoker
         {
             Close();
             Destroy(this);
+            MonoBehaviorSingleton<TaskManager>.Instance.TaskCompleted(TaskName.Socket_Disconnect);
         }
 
         private void Close()

@@ -159,7 +159,10 @@ public class LoginTests
     {
         SocketLoginAfter("TuButton");
         SocketManager sockets = MonoBehaviorSingleton<SocketManager>.Instance;
+        bool ran = false;
+        MonoBehaviorSingleton<TaskManager>.Instance.AddTask(new CallbackTask(() => ran = true, 0, TaskName.Socket_Disconnect));
         SceneLoaderManager.LoadNoTaskOnlyScene("Login");
+        Assert.True(ran);
         Assert.False(LoggedIn());
         Engine.Advance(5);
         Assert.False(sockets.IsSocketConnect());

@@ -5,13 +5,6 @@ using Xunit;
 
 public class ScreensTests
 {
-    private static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject obj = new GameObject(name, typeof(T));
-        obj.transform.SetParent(parent.transform, false);
-        return obj.GetComponent<T>();
-    }
-
     [Fact]
     public void EscapeClosesTheTopPopupAndQuitsWhenNoneIsOpen()
     {
@@ -116,11 +109,9 @@ public class ScreensTests
     public void AssetTransferViewBindsCloseAndClosesThroughPopups()
     {
         TestGame.Start();
-        GameObject obj = new GameObject("AssetTransferView");
-        AssetTransferView view = obj.AddComponent<AssetTransferView>();
-        view.closeBtn = Child<Button>(obj, "CloseButton");
+        GameObject obj = TestGame.Open("AssetTransferView", "assettransferview");
+        AssetTransferView view = obj.GetComponent<AssetTransferView>();
         MonoBehaviorSingleton<PopupsManager>.Instance.Add(obj, new PopupInfo());
-        Engine.Frame();
         Assert.NotNull(obj.transform.FindChild("ruleText"));
 
         Assert.True(Engine.Click("CloseButton"));
@@ -137,12 +128,7 @@ public class ScreensTests
     public void FAQCellShowsTheEntryAndHidesTheLastDivider()
     {
         TestGame.Start();
-        FAQCell cell = new GameObject("FAQCell").AddComponent<FAQCell>();
-        cell.title = Child<Text>(cell.gameObject, "Title");
-        cell.numberTitle = Child<Text>(cell.gameObject, "Number");
-        cell.context = Child<Text>(cell.gameObject, "Context");
-        cell.line = new GameObject("Line");
-        cell.line.transform.SetParent(cell.transform, false);
+        FAQCell cell = TestGame.Open("FAQCell", "faqcell").GetComponent<FAQCell>();
         FAQData data = new FAQData();
         data.id = 3;
         data.title = "Chips";
@@ -169,15 +155,7 @@ public class ScreensTests
     public void ScreenshotPanelShowsHallTipsAndClosesItself()
     {
         TestGame.Start();
-        GameObject panel = new GameObject("ScreenshooterView");
-        List<string> names = new List<string> { "AccountBinding", "Close" };
-        for (int i = 1; i <= 17; i++)
-        {
-            names.Add("Btn" + i);
-        }
-        names.ForEach(name => Child<Button>(panel, name));
-        panel.AddComponent<ScreenshooterView>();
-        Engine.Frame();
+        GameObject panel = TestGame.Open("ScreenshooterView", "screenshooterview");
 
         Engine.Click("Btn2");
         Assert.Equal("3 sent, 1 failed.", TestGame.TextOf("NormalBanner"));
@@ -192,10 +170,7 @@ public class ScreensTests
         Assert.True(AccountBindingManager.Instance.accountBindingScreenshootEnable);
         Assert.False(panel);
 
-        panel = new GameObject("ScreenshooterView");
-        names.ForEach(name => Child<Button>(panel, name));
-        panel.AddComponent<ScreenshooterView>();
-        Engine.Frame();
+        panel = TestGame.Open("ScreenshooterView", "screenshooterview");
         Engine.Click("Close");
         Engine.Frame();
         Assert.False(panel);

@@ -12,7 +12,6 @@ public class StoreTests : IDisposable
     readonly UnityPlugin plugin = UnityPlugin.instance();
     readonly RechargeCouponManager coupons = Singleton<RechargeCouponManager>.Instance;
     readonly StoreManager store = Singleton<StoreManager>.Instance;
-    Material[] materials = Enumerable.Range(0, 6).Select(i => new Material()).ToArray();
 
     public StoreTests()
     {
@@ -31,21 +30,10 @@ public class StoreTests : IDisposable
 
     ChipCellFortumo[] Page(bool chips)
     {
-        GameObject content = new GameObject("Content"), page = new GameObject("Page");
-        if (chips)
-        {
-            ChipsPage p = page.AddComponent<ChipsPage>();
-            p.content = content;
-            p.storeMaterialList_chip = p.payMethodMaterial = materials;
-        }
-        else
-        {
-            CoinsPage p = page.AddComponent<CoinsPage>();
-            p.content = content;
-            p.storeMaterialList_coin = p.payMethodMaterial = materials;
-        }
+        GameObject window = TestGame.Open(chips ? "ChipsViewFortumo" : "CoinsViewFortumo", AssetBundleName.store.ToString());
+        Engine.Click("PaypalButton");
         Engine.Advance(0.06f);
-        return content.transform.Cast<Transform>().Select(t => t.GetComponent<ChipCellFortumo>()).ToArray();
+        return window.transform.FindChild(chips ? "ChipsPage/Content" : "CoinsPage/Content").Cast<Transform>().Select(t => t.GetComponent<ChipCellFortumo>()).ToArray();
     }
 
     static string Label(ChipCellFortumo cell, string path)
@@ -60,10 +48,10 @@ public class StoreTests : IDisposable
         Assert.Equal(new[] { 2, 0, 1, 3, 4, 5 }, chips.Select(c => c.posIndex));
         Assert.Equal("chips_880000", chips[0].productId);
         Assert.Equal(new[] { true, false, false, false, false, true }, chips.Select(c => c.activeFlag.gameObject.activeSelf));
-        Assert.All(chips, c => Assert.True(c.iconSprite.material == materials[c.posIndex] && c.payMethodImage.material == materials[1]));
+        Assert.All(chips, c => Assert.True(c.iconSprite.material.name == "Chips" + c.posIndex && c.payMethodImage.material.name == "PayByPaypal"));
         store.fortumoPayType = Config.FortumoPaymentUiType.HidePaymentType;
         ChipCellFortumo[] coins = Page(false);
-        Assert.True(coins[0].iconSprite.material == materials[5] && coins[0].payMethodImage.material == materials[0]);
+        Assert.True(coins[0].iconSprite.material.name == "Coins5" && coins[0].payMethodImage.material.name == "PayByFortumo");
         Assert.Equal("Pay by Fortumo", coins[0].priceText.text);
         Assert.Equal("coins_55", coins[1].productId);
     }
@@ -123,28 +111,18 @@ public class StoreTests : IDisposable
     public void MethodChoosersSwitchPagesAndStartFortumo()
     {
         Singleton<Player>.Instance.UserId = 7;
-        GameObject method = new GameObject("Method"), list = new GameObject("List"), back = new GameObject("BackButton");
-        Text text = new GameObject("Text", typeof(Text)).GetComponent<Text>();
-        ChipsViewFortumo chips = new GameObject("ChipsView").AddComponent<ChipsViewFortumo>();
-        back.transform.SetParent(chips.transform, false);
-        chips.chipsMethodPage = method;
-        chips.chipsPage = list;
-        chips.payByPaypalText = chips.payByFortumoText = text;
-        Engine.Frame();
-        Assert.True(method.activeSelf && !list.activeSelf);
-        chips.ClickPaypal();
-        Assert.True(list.activeSelf && back.activeSelf && !method.activeSelf);
-        chips.ClickBack();
-        Assert.True(method.activeSelf && !back.activeSelf && !list.activeSelf);
+        GameObject chips = TestGame.Open("ChipsViewFortumo", AssetBundleName.store.ToString());
+        Func<string, bool> shown = name => chips.transform.FindChild(name).gameObject.activeSelf;
+        Assert.True(shown("MethodPage") && !shown("ChipsPage") && !shown("BackButton"));
+        Assert.True(Engine.Click("PaypalButton"));
+        Assert.True(shown("ChipsPage") && shown("BackButton") && !shown("MethodPage"));
+        Assert.True(Engine.Click("BackButton"));
+        Assert.True(shown("MethodPage") && !shown("BackButton") && !shown("ChipsPage"));
+        Assert.True(Engine.Click("FortumoButton"));
+        Assert.Equal("fortumoPurchase(YOUR_FORTUMO_ANDROID_CHIPS_SERVICE_ID, YOUR_FORTUMO_IOS_CHIPS_SERVICE_ID, 7_chips)", plugin.calls.Single());
         store.fortumoPayType = Config.FortumoPaymentUiType.HidePaymentType;
-        CoinsViewFortumo coins = chips.gameObject.AddComponent<CoinsViewFortumo>();
-        coins.coinsMethodPage = method;
-        coins.ccoinsPage = list;
-        coins.payByPaypalText = coins.payByFortumoText = text;
-        Engine.Frame();
-        Assert.True(list.activeSelf && !method.activeSelf);
-        coins.ClickFortumo();
-        Assert.Equal("fortumoPurchase(YOUR_FORTUMO_ANDROID_COINS_SERVICE_ID, YOUR_FORTUMO_IOS_COINS_SERVICE_ID, 7_coins)", plugin.calls.Single());
+        GameObject coins = TestGame.Open("CoinsViewFortumo", AssetBundleName.store.ToString());
+        Assert.True(coins.transform.FindChild("CoinsPage").gameObject.activeSelf && !coins.transform.FindChild("MethodPage").gameObject.activeSelf);
     }
 
     [Fact]

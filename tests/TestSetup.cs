@@ -36,6 +36,17 @@ public static class TestGame
         Engine.Frame();
     }
 
+    /// <summary>
+    /// Loads a view from its bundle and instantiates it, as the game's callers do, then runs a frame.
+    /// </summary>
+    public static GameObject Open(string assetName, string bundleName)
+    {
+        GameObject view = null;
+        MonoBehaviorSingleton<AssetManager>.Instance.LoadAssetBundle(assetName, bundleName, null, requester => view = (GameObject)UnityEngine.Object.Instantiate(requester.GetObject(assetName)));
+        Engine.Frame();
+        return view;
+    }
+
     public static string TextOf(string name)
     {
         return Engine.Find(name).GetComponent<UnityEngine.UI.Text>().text;
