@@ -134,7 +134,7 @@ public class LoginTests
         Engine.Advance(1);
         Engine.Logged -= logs.Add;
         Assert.False(sockets.IsSocketConnect());
-        Assert.Equal("Network error, please check your connection and log in again.", Engine.Find("Content").GetComponent<Text>().text);
+        Assert.Equal("Network error, please check your connection and log in again.", TestGame.TextOf("Content"));
         Assert.True(Engine.Click("OkButton"));
         Assert.Equal("Login", MonoBehaviorSingleton<SceneLoaderManager>.Instance.currentSceneName);
     }

@@ -100,7 +100,7 @@ public class StoreTests : IDisposable
         Assert.Equal("purchase(chips_420000)", plugin.calls.Single());
         store.isRechargeState = true;
         cell.buyBtn.onClick.Invoke();
-        Assert.Equal("A recharge is in progress, please wait.", Engine.Find("NormalTipMessage").GetComponent<Text>().text);
+        Assert.Equal("A recharge is in progress, please wait.", TestGame.TextOf("NormalTipMessage"));
         store.isRechargeState = false;
         cell.priceText.text = "??";
         cell.buyBtn.onClick.Invoke();
