@@ -10,13 +10,18 @@ public class SwitchApp : MonoBehaviorSingleton<SwitchApp>
 
     public SwitchAppConfigResult result;
     /// <summary>
-    /// Queries the device on every read, while canOpenApp below is cached and refreshed on resume.
+    /// On Android it queries the device on every read; elsewhere it is canOpenApp below, cached and
+    /// refreshed on resume.
     /// </summary>
     public bool CanOpenApp
     {
         get
         {
-            return Singleton<AndroidIAP>.Instance.IsInstalledApk(packageName);
+            if (Application.platform == RuntimePlatform.Android)
+            {
+                return Singleton<AndroidIAP>.Instance.IsInstalledApk(packageName);
+            }
+            return canOpenApp;
         }
     }
 

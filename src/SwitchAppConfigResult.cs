@@ -28,8 +28,8 @@ public class SwitchAppConfigResult
     }
 
     /// <summary>
-    /// Flags arrive as integers and only 1 counts as true. Keys with empty values are skipped and
-    /// keep their defaults.
+    /// Flags arrive as integers and only 1 counts as true. Keys with empty or null values are skipped
+    /// and keep their defaults.
     /// </summary>
     public SwitchAppConfigResult(string json)
     {
@@ -44,7 +44,7 @@ public class SwitchAppConfigResult
         {
             foreach (string ikey in data.Keys)
             {
-                if (string.IsNullOrEmpty(data[ikey].ToString()))
+                if (data[ikey] == null || string.IsNullOrEmpty(data[ikey].ToString()))
                 {
                     Log.PrintLog("key:" + ikey + " is null", LogChannel.ServerConfig);
                     continue;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using com.evrebex.texaspoker.purchase;
@@ -83,8 +84,19 @@ public class SwitchTests
         Assert.Null(Engine.Find(Tip));
 
         Start(false);
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        SwitchApp ios = Switch;
+        Engine.Frame();
+        ios.canOpenApp = true;
+        Fetch(Config("1", "1", "0"));
+        Assert.StartsWith(SwitchApp.appScheme + "://?json=", Application.openedURLs.Single());
+
+        Start(false);
         Fetch(Config("2", "1", "1"));
         Assert.False(Switch.result.enable);
+        SwitchAppConfigResult withNull = new SwitchAppConfigResult("{\"enable\":\"1\",\"message\":null}");
+        Assert.True(withNull.enable);
+        Assert.Null(withNull.message);
 
         Start(false);
         MonoBehaviorSingleton<ServerRouteManager>.Instance.originalCountry = Country.WORLD;
