@@ -128,11 +128,12 @@ public class StoreTests : IDisposable
     [Fact]
     public void CatalogueEntriesReadTheirElements()
     {
-        XElement el = XElement.Parse("<item><type>3</type><desc>a|b</desc></item>");
+        XElement el = XElement.Parse("<item><type>3</type><desc>a|b</desc><visible>1</visible></item>");
         Prop[] props = { new ChampionshipTicks(el), new Chest(el), new ChestTreasure(el), new ExpCard(el),
             new ExpressionCard(el), new RechargeCouponXml(el), new StoreTip(el), new VIPExperienceCard(el) };
         Assert.Equal(new byte[] { 8, 5, 0, 2, 4, 9, 3, 7 }, props.Select(p => p.type));
         Assert.Equal(new[] { "a\nb", "a\nb", null, "a\nb", "a\nb", "a\nb", "a|b", "a\nb" }, props.Select(p => p.desc));
+        Assert.Equal(1, ((ChampionshipTicks)props[0]).visible);
         Gift gift = new Gift { id = 7 };
         Assert.True(gift.Equals(new Gift { id = 7 }) && !gift.Equals((Gift)null));
         Assert.Equal(42000, Singleton<XMLResourceConfig>.Instance.FindRechargeCoupon(3).additional_value);

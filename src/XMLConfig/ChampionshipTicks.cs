@@ -62,6 +62,9 @@ namespace XMLConfig
 				case "sellmoney":
 					sellmoney = int.Parse (subEl.Value);
 					break;
+				case "visible":
+					visible = int.Parse (subEl.Value);
+					break;
 				case "name":
 					name = subEl.Value;
 					break;
