@@ -80,10 +80,10 @@ public class IOSVerifyReceipt : MonoBehaviour
 		while (i < verifyingReceiptDatas.Count)
 		{
 			VerifyReceiptData data = verifyingReceiptDatas[i];
-			data.success = success;
 			
 			if (data.receipt == receipt)
 			{
+				data.success = success;
 				verifyingReceiptDatas.RemoveAt(i);
 				finishVerifyReceiptDatas.Add(data);
 				if (success)
