@@ -10,22 +10,22 @@ public class ActionBoardCode
 	/// </summary>
 	public static Packet RequestChipIn (Config.ChipInType type, uint chipValue)
 	{
-		ByteBuffer bo = SocketCode.PacketHeader(4101);
-		ByteBuffer bb = new ByteBuffer ();
-		bb.WriteByte ((byte)type);
-		bb.WriteUint (chipValue);
+		ByteBuffer byteBuffer = SocketCode.PacketHeader(4101);
+		ByteBuffer bodyBuffer = new ByteBuffer ();
+		bodyBuffer.WriteByte ((byte)type);
+		bodyBuffer.WriteUint (chipValue);
 		
-		int packetSize = bo.reciveSize;
+		int packetSize = byteBuffer.reciveSize;
 		packetSize += sizeof(ushort);
-		packetSize += bb.reciveSize;
-		var p = new Packet (packetSize);
-		p.CopyBytes (bo);
+		packetSize += bodyBuffer.reciveSize;
+		var packet = new Packet (packetSize);
+		packet.CopyBytes (byteBuffer);
 		// Only the first two bytes of the int from GetBytes are copied, which yields the ushort
 		// length field.
-		p.CopyBytes (System.BitConverter.GetBytes (bb.reciveSize), sizeof(ushort));
-		p.CopyBytes (bb);
+		packet.CopyBytes (System.BitConverter.GetBytes (bodyBuffer.reciveSize), sizeof(ushort));
+		packet.CopyBytes (bodyBuffer);
 		
-		return p;
+		return packet;
 	}
 
 	/// <summary>
@@ -33,17 +33,17 @@ public class ActionBoardCode
 	/// </summary>
 	public static Packet RequestShowHand()
 	{
-		ByteBuffer bo = SocketCode.PacketHeader(4129);
-		ByteBuffer bb = new ByteBuffer ();
+		ByteBuffer byteBuffer = SocketCode.PacketHeader(4129);
+		ByteBuffer bodyBuffer = new ByteBuffer ();
 		
-		int packetSize = bo.reciveSize;
+		int packetSize = byteBuffer.reciveSize;
 		packetSize += sizeof(ushort);
-		packetSize += bb.reciveSize;
-		var p = new Packet (packetSize);
-		p.CopyBytes (bo);
-		p.CopyBytes (System.BitConverter.GetBytes (bb.reciveSize), sizeof(ushort));
-		p.CopyBytes (bb);
-		return p;
+		packetSize += bodyBuffer.reciveSize;
+		var packet = new Packet (packetSize);
+		packet.CopyBytes (byteBuffer);
+		packet.CopyBytes (System.BitConverter.GetBytes (bodyBuffer.reciveSize), sizeof(ushort));
+		packet.CopyBytes (bodyBuffer);
+		return packet;
 	}
 
 }

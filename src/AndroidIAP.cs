@@ -252,11 +252,11 @@ public class AndroidIAP : Singleton<AndroidIAP>
         {
             return null;
         }
-        foreach (GoogleProduct i in products)
+        foreach (GoogleProduct product in products)
         {
-            if (productId.Equals(i.ProductId))
+            if (productId.Equals(product.ProductId))
             {
-                return i.Price;
+                return product.Price;
             }
         }
         return null;

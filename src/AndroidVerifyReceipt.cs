@@ -65,7 +65,7 @@ public class AndroidVerifyReceipt : MonoBehaviour
             return;
         }
         string returnNo = null;
-        string returnMag = null;
+        string returnMsg = null;
         string orderid = null;
         string duplicate = null;
         int chips = 0;
@@ -87,7 +87,7 @@ public class AndroidVerifyReceipt : MonoBehaviour
             }
             else if (element.Name == "returnMsg")
             {
-                returnMag = element.Value;
+                returnMsg = element.Value;
             }
             else if (element.Name == "data" && returnNo == "0")
             {

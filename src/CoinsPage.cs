@@ -50,8 +50,8 @@ public class CoinsPage : MonoBehaviour
     /// </summary>
     void RefreshViews()
     {
-        string[] paypalChips = PaypalProductIds.paypalCoins;
-        for (int i = 0; i < paypalChips.Length; i++)
+        string[] paypalCoins = PaypalProductIds.paypalCoins;
+        for (int i = 0; i < paypalCoins.Length; i++)
         {
             GameObject cellObj = Instantiate(cellPrefs) as GameObject;
             cellObj.transform.SetParent(content.transform, false);
@@ -71,7 +71,7 @@ public class CoinsPage : MonoBehaviour
             {
                 cell.ShowFlag(0);
             }
-            else if (i == paypalChips.Length - 1)
+            else if (i == paypalCoins.Length - 1)
             {
                 cell.ShowFlag(1);
             }

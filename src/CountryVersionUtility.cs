@@ -42,15 +42,15 @@ public class CountryVersionUtility
         Country country = Country.Unknown;
         if (PlayerPrefs.HasKey(key))
         {
-            string th = PlayerPrefs.GetString(key);
-            if (string.IsNullOrEmpty(th))
+            string countryName = PlayerPrefs.GetString(key);
+            if (string.IsNullOrEmpty(countryName))
             {
                 Log.PrintLogWarring("数据异常，json是空的");
                 return Country.Unknown;
             }
             // Enum.Parse throws ArgumentException if the stored name is no longer a Country
             // member, e.g. after a rename.
-            country = (Country)System.Enum.Parse(typeof(Country), th);
+            country = (Country)System.Enum.Parse(typeof(Country), countryName);
         }
         return country;
     }

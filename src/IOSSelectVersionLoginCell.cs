@@ -66,9 +66,9 @@ public class IOSSelectVersionLoginCell : ReusingScrollViewCell
 		isFb = false;
 		this.item = item;
 		// Any bundle id containing "HD" gets " HD" appended to the looked-up app name.
-		bool flag = item.bundleId.Contains("HD");
-		string text = (!flag) ? string.Empty : " HD";
-		appName.text = MonoBehaviorSingleton<Configs>.Instance.GetAppNameFromBundleId(item.bundleId.Replace("TEAMID0000.", string.Empty)) + text;
+		bool isHD = item.bundleId.Contains("HD");
+		string suffix = isHD ? " HD" : string.Empty;
+		appName.text = MonoBehaviorSingleton<Configs>.Instance.GetAppNameFromBundleId(item.bundleId.Replace("TEAMID0000.", string.Empty)) + suffix;
 		ResetSelectImage(null, selectItem);
 	}
 
@@ -90,7 +90,7 @@ public class IOSSelectVersionLoginCell : ReusingScrollViewCell
 	/// </summary>
 	private void ResetSelectImage(FBItem selectFBItem, UUIDItem selectItem)
 	{
-		bool flag = false;
+		bool isSelected = false;
 		if (isFb)
 		{
 			if (selectFBItem == null)
@@ -99,7 +99,7 @@ public class IOSSelectVersionLoginCell : ReusingScrollViewCell
 			}
 			if (fbItem.country == selectFBItem.country)
 			{
-				flag = true;
+				isSelected = true;
 			}
 		}
 		else
@@ -110,16 +110,16 @@ public class IOSSelectVersionLoginCell : ReusingScrollViewCell
 			}
 			if (item.bundleId == selectItem.bundleId && item.uuid == selectItem.uuid)
 			{
-				flag = true;
+				isSelected = true;
 			}
 		}
 		// Broadcast goes out before this cell sets its own sprite, so other cells clear and the
 		// view records this cell as selected.
-		if (flag && MonoBehaviorSingleton<IOSAcountsManager>.Instance.playerSelectVersionHandler != null)
+		if (isSelected && MonoBehaviorSingleton<IOSAcountsManager>.Instance.playerSelectVersionHandler != null)
 		{
 			MonoBehaviorSingleton<IOSAcountsManager>.Instance.playerSelectVersionHandler(this);
 		}
-		selectImage.sprite = ((!flag) ? noSelectSp : selectSp);
+		selectImage.sprite = isSelected ? selectSp : noSelectSp;
 	}
 
 	public void SelectVersion()

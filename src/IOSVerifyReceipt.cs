@@ -173,20 +173,20 @@ public class IOSVerifyReceipt : MonoBehaviour
 		int gamemoney = 0;
 		int gamegold = 0;
 		
-		XElement xdoc = XElement.Parse (resultXml);
-		IEnumerable<XElement> elements = from el in xdoc.Elements () 
+		XElement root = XElement.Parse (resultXml);
+		IEnumerable<XElement> elements = from el in root.Elements () 
 			select el;
-		foreach (XElement el2 in elements) {
-			if (el2.Name == "returnNo") {
-				returnNo = el2.Value;
+		foreach (XElement element in elements) {
+			if (element.Name == "returnNo") {
+				returnNo = element.Value;
 				if (returnNo != "0") {
 					FinishVerify(receipt, false);
 				}
-			} else if (el2.Name == "returnMsg") {
-				returnMsg = el2.Value;
-			} else if (el2.Name == "data") {
+			} else if (element.Name == "returnMsg") {
+				returnMsg = element.Value;
+			} else if (element.Name == "data") {
 				if (returnNo == "0") {
-					var subElements = from subEl in el2.Elements () select subEl;
+					var subElements = from subEl in element.Elements () select subEl;
 					foreach (var subEl in subElements) {
 						if (subEl.Name == "gamemoney") {
 							// int.Parse throws on a value that is not a number.

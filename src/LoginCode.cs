@@ -9,35 +9,35 @@ public class LoginCode
 	public static Packet SocketLogin(bool facebook, string facebookId, uint userId, string token)
 	{
 		ByteBuffer byteBuffer = Model.SocketCode.PacketHeader(20486);
-		ByteBuffer byteBuffer2 = new ByteBuffer();
-		byteBuffer2.WriteUint(userId);
+		ByteBuffer bodyBuffer = new ByteBuffer();
+		bodyBuffer.WriteUint(userId);
 		// Guest logins send an empty Facebook id.
 		facebookId = ((Singleton<Player>.Instance.PlayerLoginType == Config.LoginType.kLoginTypeFb) ? Singleton<Player>.Instance.FacebookId : string.Empty);
-		byteBuffer2.WriteUTF8String(facebookId);
-		byteBuffer2.WriteUTF8String(token);
+		bodyBuffer.WriteUTF8String(facebookId);
+		bodyBuffer.WriteUTF8String(token);
 		string devModel = Singleton<DeviceInfomation>.Instance.DevModel;
 		string systemVersion = Singleton<DeviceInfomation>.Instance.SystemVersion;
 		string appTimeZone = Singleton<DeviceInfomation>.Instance.AppTimeZone;
 		string devicePushToken = string.Empty;
 		string devName = Singleton<DeviceInfomation>.Instance.DevName;
 		string appVersion = Singleton<DeviceInfomation>.Instance.AppVersion;
-		byteBuffer2.WriteUTF8String(devModel);
-		byteBuffer2.WriteUTF8String(systemVersion);
-		byteBuffer2.WriteUTF8String(appTimeZone);
-		byteBuffer2.WriteUTF8String(devicePushToken);
-		byteBuffer2.WriteUTF8String(devName);
-		byteBuffer2.WriteUTF8String(appVersion);
+		bodyBuffer.WriteUTF8String(devModel);
+		bodyBuffer.WriteUTF8String(systemVersion);
+		bodyBuffer.WriteUTF8String(appTimeZone);
+		bodyBuffer.WriteUTF8String(devicePushToken);
+		bodyBuffer.WriteUTF8String(devName);
+		bodyBuffer.WriteUTF8String(appVersion);
 		// Total size is header, then a 2-byte body length, then body; e.g. header 8 and body 40
 		// give 50.
-		int num = byteBuffer.reciveSize;
-		num += 2;
-		num += byteBuffer2.reciveSize;
-		Packet packet = new Packet(num);
+		int packetSize = byteBuffer.reciveSize;
+		packetSize += 2;
+		packetSize += bodyBuffer.reciveSize;
+		Packet packet = new Packet(packetSize);
 		packet.CopyBytes(byteBuffer);
 		// Only the first two bytes of the int length are written, so body sizes above 65535 would
 		// not fit.
-		packet.CopyBytes(BitConverter.GetBytes(byteBuffer2.reciveSize), 2);
-		packet.CopyBytes(byteBuffer2);
+		packet.CopyBytes(BitConverter.GetBytes(bodyBuffer.reciveSize), 2);
+		packet.CopyBytes(bodyBuffer);
 		return packet;
 	}
 }

@@ -18,8 +18,8 @@ public class PermissionsManager
             lastTime = long.Parse(PlayerPrefs.GetString(permissionsLimitKey));
         }
         long currentTime = ApplicationManager.GetTimeStamp();
-        int hours24 = 60 * 60 * 24;
-        if (currentTime - lastTime < hours24)
+        int secondsPerDay = 60 * 60 * 24;
+        if (currentTime - lastTime < secondsPerDay)
         {
             return true;
         }

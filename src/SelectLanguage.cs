@@ -19,9 +19,9 @@ public class SelectLanguage : MonoBehaviour
     /// The argument must be a Country member name such as "HUNGARY"; Enum.Parse throws on any other
     /// string.
     /// </summary>
-    public void SelectCountry(string conntry)
+    public void SelectCountry(string countryName)
     {
-        Country country = (Country)Enum.Parse(typeof(Country), conntry);
+        Country country = (Country)Enum.Parse(typeof(Country), countryName);
         // On iOS the country is assigned directly, then configs and accounts switch. Other
         // platforms use SelectCountryLanguage, which also stores the choice and switches server
         // addresses.
