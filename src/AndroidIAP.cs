@@ -215,7 +215,7 @@ public class AndroidIAP : Singleton<AndroidIAP>
         Log.PrintLog("++++++++++++++++++++++++JsonParse: " + s, LogChannel.IAP);
         try
         {
-            IList array = (IList)LitJson.JsonMapper.ToObject(s);
+            IList array = LitJson.JsonMapper.ToObject(s);
             int count = array.Count;
             for (int i = 0; i < count; i++)
             {

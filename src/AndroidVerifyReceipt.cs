@@ -27,10 +27,10 @@ public class AndroidVerifyReceipt : MonoBehaviour
     IEnumerator Verify(string content)
     {
         string orderid = string.Empty;
-        string url = string.Format(ServerAddressManager.IAPReceiptUrl());
+        string url = ServerAddressManager.IAPReceiptUrl();
         Log.PrintLog("Verify url:" + url + ",content:" + content, LogChannel.IAP);
         WWWForm form = new WWWForm();
-        IDictionary dict = (IDictionary)LitJson.JsonMapper.ToObject(content);
+        IDictionary dict = LitJson.JsonMapper.ToObject(content);
         foreach (string key in dict.Keys)
         {
             string value = dict[key].ToString();

@@ -53,7 +53,7 @@ public class ChipCellFortumo : BaseView
     {
         // Registered here and removed in OnDestroy; both must pass a delegate for the same method,
         // or the destroyed cell stays on the multicast list.
-        Singleton<RechargeCouponManager>.Instance.UpdateCouponView = (UnityEngine.Events.UnityAction)Delegate.Combine(Singleton<RechargeCouponManager>.Instance.UpdateCouponView, new UnityEngine.Events.UnityAction(UpdateCouponView));
+        Singleton<RechargeCouponManager>.Instance.UpdateCouponView += UpdateCouponView;
         if (payMethod == PayMethod.paypal)
         {
             if (isChip)
@@ -284,7 +284,7 @@ public class ChipCellFortumo : BaseView
 
     void OnDestroy()
     {
-        Singleton<RechargeCouponManager>.Instance.UpdateCouponView = (UnityEngine.Events.UnityAction)Delegate.Remove(Singleton<RechargeCouponManager>.Instance.UpdateCouponView, new UnityEngine.Events.UnityAction(UpdateCouponView));
+        Singleton<RechargeCouponManager>.Instance.UpdateCouponView -= UpdateCouponView;
     }
 
     /// <summary>

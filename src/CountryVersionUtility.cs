@@ -17,8 +17,7 @@ public class CountryVersionUtility
     public static Country GetCountry()
     {
         // Always HUNGARY; this is where the build's country is fixed.
-        Country country = Country.HUNGARY;
-        return country;
+        return Country.HUNGARY;
     }
 
     /// <summary>
@@ -29,8 +28,7 @@ public class CountryVersionUtility
     {
         // Returns the same fixed country as GetCountry; the value saved in PlayerPrefs is not read
         // here.
-        Country country = GetCountry();
-        return country;
+        return GetCountry();
     }
 
     /// <summary>

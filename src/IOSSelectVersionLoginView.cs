@@ -32,11 +32,11 @@ public class IOSSelectVersionLoginView : MonoBehaviour
 		{
 			if (requester != null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(requester.GetObject("IOSSelectVersionLogin")) as GameObject;
-				MonoBehaviorSingleton<PopupsManager>.Instance.Add(gameObject, info);
+				GameObject viewObj = Instantiate(requester.GetObject("IOSSelectVersionLogin")) as GameObject;
+				MonoBehaviorSingleton<PopupsManager>.Instance.Add(viewObj, info);
 				// Reset on each show so closing without OK is seen as no choice in OnDestroy.
 				MonoBehaviorSingleton<IOSAcountsManager>.Instance.isPlayerSelectVersion = false;
-				MonoBehaviorSingleton<AssetReferenceManager>.Instance.AddAssetReference("iosselectversionlogin", gameObject);
+				MonoBehaviorSingleton<AssetReferenceManager>.Instance.AddAssetReference("iosselectversionlogin", viewObj);
 			}
 		});
 	}
@@ -60,7 +60,7 @@ public class IOSSelectVersionLoginView : MonoBehaviour
 	public void OK()
 	{
 		// OK does nothing until some cell is selected.
-		if (!(selectCell == null))
+		if (selectCell != null)
 		{
 			MonoBehaviorSingleton<IOSAcountsManager>.Instance.isNeedPopupSelectVersionView_FB = false;
 			MonoBehaviorSingleton<IOSAcountsManager>.Instance.isNeedPopupSelectVersionView_TU = false;
@@ -74,7 +74,7 @@ public class IOSSelectVersionLoginView : MonoBehaviour
 			{
 				MonoBehaviorSingleton<IOSAcountsManager>.Instance.SelectFBLoginVersion(Singleton<Player>.Instance.FacebookId, selectCell.fbItem);
 			}
-			MonoBehaviorSingleton<PopupsManager>.Instance.Remove(base.gameObject);
+			MonoBehaviorSingleton<PopupsManager>.Instance.Remove(gameObject);
 		}
 	}
 

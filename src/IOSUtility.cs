@@ -29,21 +29,18 @@ public class IOSUtility : Singleton<IOSUtility> {
 	/// </summary>
 	public string UUID()
 	{
-		string uuid = string.Empty;
-		return WWW.EscapeURL (uuid);
+		return WWW.EscapeURL (string.Empty);
 	}
 
 	public string Model()
 	{
 		// This value is also sent as the apnstype parameter when a receipt is verified.
-		string model = "ios";
-		return WWW.EscapeURL (model);
+		return WWW.EscapeURL ("ios");
 	}
 
 	public string Nickname()
 	{
-		string nickname = string.Empty;
-		return WWW.EscapeURL (nickname);
+		return WWW.EscapeURL (string.Empty);
 	}
 
 	public void OpenImageSource(ImageSource type)
@@ -81,8 +78,7 @@ public class IOSUtility : Singleton<IOSUtility> {
 
 	public string GetLocalGKID()
 	{
-		string gkid = null;
-		return gkid;
+		return null;
 	}
 
 	/// <summary>
@@ -115,8 +111,7 @@ public class IOSUtility : Singleton<IOSUtility> {
 
 	public string  GetAppShortVersion()
 	{
-		string ver = ApplicationManager.AppVersion();
-		return ver;
+		return ApplicationManager.AppVersion();
 	}
 
 
@@ -145,8 +140,7 @@ public class IOSUtility : Singleton<IOSUtility> {
 
 	public bool CanOpenApp()
 	{
-		bool canOpen = false;
-		return canOpen;
+		return false;
 	}
 
 	public void OpenAppWithUrl(string url)
@@ -155,14 +149,12 @@ public class IOSUtility : Singleton<IOSUtility> {
 
 	public string CreateUUID()
 	{
-		string uuid = null;
-		return uuid;
+		return null;
 	}
 
 	public string GetAllUUID()
 	{
-		string uuids = null;
-		return uuids;
+		return null;
 	}
 
 	public static bool IsPad()
@@ -172,8 +164,7 @@ public class IOSUtility : Singleton<IOSUtility> {
 
 	public string ReadOldVersionUUID()
 	{
-		string uuid = null;
-		return uuid;
+		return null;
 	}
 
 	public long GetFreeDiskSize()

@@ -90,7 +90,7 @@ public class IOSVerifyReceipt : MonoBehaviour
 				{
 					var buySuccessString = LocalizeString.LocalizeStringKey("buy_success");
 					Singleton<BoxMangager>.Instance.CreateConfirmBoxOneOkButton(buySuccessString, null, false, PopupType.IAPSuccessBox, 
-					                                                            new ConfirmationBox.TouchBoxButton((tag, index) => { return; }));
+					                                                            (tag, index) => { });
 					Singleton<AdjustManager>.Instance.ReportBuyIAP(data.productId);
 					FBEvent.LogPurchasedEvent(data.productId);
 					Singleton<RechargeCouponManager>.Instance.RemoveCoupon(data.productId);

@@ -12,7 +12,7 @@ public class SendChipsManager : MonoBehaviorSingleton<SendChipsManager>
     public uint dayLimited = 50000;
 
     public uint minSendChips = 1;
-    public uint maxSendChips = (uint)1e4;
+    public uint maxSendChips = 10000;
 
     public SendChipsManager()
     {

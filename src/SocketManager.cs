@@ -75,7 +75,7 @@ public class SocketManager : MonoBehaviorSingleton<SocketManager>
     void OnApplicationQuit()
     {
         ApplicationQuit();
-        if ((IsInvoking("UpdateGameClientHeartbeat")))
+        if (IsInvoking("UpdateGameClientHeartbeat"))
         {
             CancelInvoke("UpdateGameClientHeartbeat");
         }
@@ -167,7 +167,7 @@ public class SocketManager : MonoBehaviorSingleton<SocketManager>
 
     public bool IsSocketConnect()
     {
-        return socketLogin != null ? true : false;
+        return socketLogin != null;
     }
 
     public void StartReconnect()

@@ -75,8 +75,7 @@ public class SwitchApp : MonoBehaviorSingleton<SwitchApp>
 
     public IEnumerator GetServerConfig()
     {
-        string url = string.Empty;
-        url = Singleton<ProtocolDefault>.Instance.http + "://" + Singleton<DomainDefault>.Instance.domain + "/android/app_migration.php";
+        string url = Singleton<ProtocolDefault>.Instance.http + "://" + Singleton<DomainDefault>.Instance.domain + "/android/app_migration.php";
         // After 30 seconds TimeOutCallback restarts the request, so the timeout must be removed
         // once the response arrives.
         Timeout.AddTimeoutTo(this.gameObject, TimeOutCallback, 30);

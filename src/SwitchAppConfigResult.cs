@@ -53,7 +53,7 @@ public class SwitchAppConfigResult
                 {
                     case "enable":
                         // A non-integer value makes int.Parse throw, which ends the parse.
-                        enable = int.Parse(data[ikey].ToString()) == 1 ? true : false;
+                        enable = int.Parse(data[ikey].ToString()) == 1;
                         break;
                     case "display_interval":
                         displayInterval = int.Parse(data[ikey].ToString());
@@ -62,7 +62,7 @@ public class SwitchAppConfigResult
                         message = data[ikey].ToString();
                         break;
                     case "auto_jump":
-                        autoJump = int.Parse(data[ikey].ToString()) == 1 ? true : false;
+                        autoJump = int.Parse(data[ikey].ToString()) == 1;
                         break;
                     case "new_app_url":
                         appUrl = data[ikey].ToString();
@@ -71,10 +71,10 @@ public class SwitchAppConfigResult
                         MonoBehaviorSingleton<SwitchApp>.Instance.packageName = appUrl;
                         break;
                     case "display_back_to_old":
-                        displayBackOld = int.Parse(data[ikey].ToString()) == 1 ? true : false;
+                        displayBackOld = int.Parse(data[ikey].ToString()) == 1;
                         break;
                     case "force_switch_new":
-                        forceSwitchNew = int.Parse(data[ikey].ToString()) == 1 ? true : false;
+                        forceSwitchNew = int.Parse(data[ikey].ToString()) == 1;
                         break;
                 }
             }

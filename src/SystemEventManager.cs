@@ -55,7 +55,7 @@ public class SystemEventManager : Singleton<SystemEventManager>
 		Singleton<BoxMangager>.Instance.CreateConfirmBoxOneOkButton(info, string.Empty, false, PopupType.TokenErrorBox, delegate (string tag, ButtonIndex index)
         {
             // The socket is disconnected before returning to Login.
-            Singleton<Player>.Instance.isLogout = true; ;
+            Singleton<Player>.Instance.isLogout = true;
             MonoBehaviorSingleton<SocketManager>.Instance.DisconnectSocket();
             SceneLoaderManager.LoadNoTaskOnlyScene("Login");
         });

@@ -465,7 +465,7 @@ public class ActionBoardManager : Singleton<ActionBoardManager> {
 
 			ulong myRoll = Singleton<RoomDataCenter>.Instance.players.GetPlayerStatusInfo(Singleton<Player>.Instance.UserId).BankRoll;
 			ulong myBet = Singleton<RoomEventSystem>.Instance.SendPlayerBetValueOnTableEvent(chairNumber);
-			return myRoll + myBet <= betValue ? true : false;
+			return myRoll + myBet <= betValue;
 		}
 		return false;
 	}
