@@ -286,7 +286,7 @@ public class AndroidIAP : Singleton<AndroidIAP>
         {
             long size = _plugin.Call<long>("GetSDCardAvailableSize");
             // Logged in megabytes, for example 524288000 bytes becomes 500M.
-            Log.PrintLog("+++++++++++++++++++++++++++GetSDCardAvailableSize:" + (size / 1024 / 1024) + "M", LogChannel.IAP);
+            Log.PrintLog("+++++++++++++++++++++++++++GetSDCardAvailableSize:" + (size / PlatformUtility.MB) + "M", LogChannel.IAP);
             return size;
         }
         return 0;
